@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ApplicationModel
+{
+    public static void StartIngameScene()
+    {
+        SceneManager.LoadScene("Ingame");
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using DuloGames.UI;
+
+public class Coin : MonoBehaviour
+{
+    private int gameCoins;
+
+    [SerializeField]
+    Transform pickUpParticle;
+
+    void ScoreUpdate(int coins)
+    {
+        
+        GameMaster.gm.addCurrentScore(coins);
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        if(collision.gameObject.tag == "Player"){
+            ScoreUpdate(50);
+            Transform I = Instantiate(pickUpParticle, transform.position, transform.rotation);
+            Destroy(I.gameObject, 3);
+
+        }
+        
+    }
+
+
+
+}
