@@ -96,6 +96,8 @@ public class AdMobService : MonoBehaviour
         {
             // Called when the user should be rewarded for watching a video.
             this.rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+            // Called when the video is closed, so the next one is requested.
+            this.rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
             rewardBasedEventHandlersSet = true;
         }
 
