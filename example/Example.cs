@@ -83,7 +83,8 @@ public static class Example
         try
         {
             var args = method.GetParameters().Select(p => Convert.ChangeType(words[2], p.ParameterType, CultureInfo.InvariantCulture));
-            method.Invoke(target, args.ToArray());
+            var result = method.Invoke(target, args.ToArray());
+            if (method.ReturnType != typeof(void)) Console.WriteLine(words[1] + ": " + result);
         }
         catch (Exception e)
         {
