@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Example
 {
-    public const float Frame = 0.02f;
+    const float Frame = 0.02f;
 
     public static void Main() { Run(Console.In); }
 
