@@ -8,7 +8,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        public List<string> testDevices = new List<string>();
+        internal List<string> testDevices = new List<string>();
 
         public class Builder
         {
