@@ -31,6 +31,7 @@ public class AdMobService : MonoBehaviour
 #endif
 
         // Initialize an InterstitialAd.
+        if (this.interstitial != null) this.interstitial.Destroy();
         this.interstitial = new InterstitialAd(adUnitId);
 
         // Create an ad request.

@@ -117,7 +117,7 @@ public class DataStorage : MonoBehaviour
         else
         {
             SecurePlayerPrefs.SetString(GPGSAUTOLOGIN, string.Empty + 1, HERESTANDAPERSONALKEY);
-            return false;
+            return true;
         }
     }
 

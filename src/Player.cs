@@ -47,10 +47,10 @@ public class Player : MonoBehaviour
 
     private void buttonPress(){
         this.bottomPosition = !this.bottomPosition;
-        // Applies the current value and then negates it, so the scale alternates 5, -5, 5 on each
+        // Negates the current value and then applies it, so the scale alternates -5, 5, -5 on each
         // press.
-        rigid.gravityScale = gravity;
         gravity *= -1;
+        rigid.gravityScale = gravity;
         this.transform.Rotate(180f,0,0);
         AudioManager.instance.PlaySound("jump");
     }
@@ -122,6 +122,7 @@ public class Player : MonoBehaviour
             showTextEffectWithoutPosition(multipliertext,"2x",16*0.1f,blueColor);
             this.mySpriteRenderer.color = convertToFloatColor(16,89,255);
             this.multiplier = 2;
+            CancelInvoke("changeColorBack");
             colorChanged=true;
         }
         if (collision.gameObject.tag == "greenpill"){
@@ -129,6 +130,7 @@ public class Player : MonoBehaviour
             showTextEffectWithoutPosition(multipliertext,"3x",16*0.1f,greenColor);
             this.mySpriteRenderer.color = convertToFloatColor(49,233,3);
             this.multiplier = 3;
+            CancelInvoke("changeColorBack");
             colorChanged=true;
         }
         if (collision.gameObject.tag == "redpill"){
@@ -136,11 +138,12 @@ public class Player : MonoBehaviour
             showTextEffectWithoutPosition(multipliertext,"4x",16*0.1f,redColor);
             this.mySpriteRenderer.color = convertToFloatColor(232,72,2);
             this.multiplier = 4;
+            CancelInvoke("changeColorBack");
             colorChanged=true;
         }
         // Letters do not return before this check, so any pickup while colorChanged is true
-        // schedules another reset. Each pending reset drops the multiplier to 1 six seconds after
-        // its own pickup.
+        // schedules another reset. A pill cancels the pending resets, so it lasts its full six
+        // seconds.
         if (colorChanged){
             Invoke("changeColorBack",6);
         }

@@ -24,7 +24,6 @@ public class ScoreCount : MonoBehaviour
             textscore.GetComponent<Text>().color = Color.yellow;
             return;
         }
-        // Exactly 4000 matches no branch, so the colour from the previous frame remains.
         if (score < 800){
             //scoreNormal
             textscore.GetComponent<Text>().color = new Color (1- score*0.001f,1,1);
@@ -35,7 +34,7 @@ public class ScoreCount : MonoBehaviour
         } else if (score < 4000){
             score = score-2000;
             textscore.GetComponent<Text>().color = new Color(1,1 - (score*0.001f),1);
-        } else if (score > 4000){
+        } else if (score >= 4000){
             score = score-4000;
             textscore.GetComponent<Text>().color = new Color( score*0.001f, score*0.001f,1- score*0.001f);
         }

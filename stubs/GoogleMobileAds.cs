@@ -45,6 +45,9 @@ namespace GoogleMobileAds.Api
             loadedAt = float.MaxValue;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        // Releases the ad; it can no longer be shown.
+        public void Destroy() { loadedAt = float.MaxValue; }
     }
 
     public class RewardBasedVideoAd

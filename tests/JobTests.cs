@@ -46,14 +46,14 @@ public class JobTests : GameTest
     {
         Play(Ingame, "press", "press");
         var body = Player.GetComponent<Rigidbody2D>();
-        Assert.Equal(5, body.gravityScale);
+        Assert.Equal(-5, body.gravityScale);
         Assert.Equal(180, Player.transform.rotation.eulerAngles.x);
         Assert.Equal(1, Printed("AudioSource plays jump"));
         Play("collide wall", "trigger wall");
         Assert.Equal(0, Printed("StompParticles: particles play"));
         Assert.Equal(RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation, body.constraints);
         Play("collide wall", "press");
-        Assert.Equal(-5, body.gravityScale);
+        Assert.Equal(5, body.gravityScale);
         Assert.Equal(1, Printed("StompParticles: particles play"));
     }
 

@@ -19,8 +19,7 @@ public class RuleTests : GameTest
         Assert.Equal(0f, At(800).r, 3);
         Assert.Equal(1.199f, At(1999).r, 3);
         Assert.Equal(new Color(1, 1, 1), At(2000));
-        var last = At(3999);
-        Assert.Equal(last, At(4000));
+        Assert.Equal(new Color(0, 0, 1), At(4000));
         Assert.Equal(-0.5f, At(5500).b, 3);
         Assert.Equal(Color.yellow, At(5501));
     }
@@ -62,7 +61,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void EachPillSetsItsColourAndResetsSixSecondsAfterItself()
+    public void EachPillSetsItsColourAndLastsSixSeconds()
     {
         Play(Ingame, "trigger greenpill", "trigger coin");
         Assert.Equal("30", Popup("ScoreText(Clone)").text);
@@ -71,7 +70,7 @@ public class RuleTests : GameTest
         Assert.Equal("40", Popup("ScoreText(Clone)").text);
         Assert.Equal(Rgb(232, 72, 2), Player.GetComponent<SpriteRenderer>().color);
         Play("wait 3", "trigger coin");
-        Assert.Equal("10", Popup("ScoreText(Clone)").text);
+        Assert.Equal("40", Popup("ScoreText(Clone)").text);
     }
 
     [Fact]
