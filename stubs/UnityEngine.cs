@@ -81,7 +81,7 @@ namespace UnityEngine
         internal bool kept, prefab;
         public string tag = "Untagged";
         public Transform transform;
-        public bool activeSelf { get; internal set; } = true;
+        internal bool activeSelf = true;
         public bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -176,7 +176,7 @@ namespace UnityEngine
         public Vector3 position;
         public Quaternion rotation;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public Transform parent { get; private set; }
+        internal Transform parent;
 
         public void SetParent(Transform parent) { this.parent = parent; }
 
