@@ -17,8 +17,8 @@ public class Coin : MonoBehaviour
     {
         if(collision.gameObject.tag == "Player"){
             ScoreUpdate(50);
-            Transform I = Instantiate(pickUpParticle, transform.position, transform.rotation);
-            Destroy(I.gameObject, 3);
+            Transform particle = Instantiate(pickUpParticle, transform.position, transform.rotation);
+            Destroy(particle.gameObject, 3);
 
         }
         
