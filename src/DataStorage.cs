@@ -14,7 +14,7 @@ public class DataStorage : MonoBehaviour
 
     public static DataStorage data;
 
-    private string HERESTANDAPERSONALKEY;
+    private string personalKey;
 
 
 
@@ -33,7 +33,7 @@ public class DataStorage : MonoBehaviour
             DontDestroyOnLoad(this);
         }
 
-        HERESTANDAPERSONALKEY = SystemInfo.deviceUniqueIdentifier;
+        personalKey = SystemInfo.deviceUniqueIdentifier;
 
     }
 
@@ -48,7 +48,7 @@ public class DataStorage : MonoBehaviour
         {
             PlayService playService = GameObject.FindGameObjectWithTag("PlayService").GetComponent<PlayService>();
             if (playService != null) playService.enterScore(newScore);
-            SecurePlayerPrefs.SetString(HIGHSCORE, string.Empty + newScore, HERESTANDAPERSONALKEY);
+            SecurePlayerPrefs.SetString(HIGHSCORE, string.Empty + newScore, personalKey);
             PlayerPrefs.Save();
         }
     }
@@ -57,16 +57,16 @@ public class DataStorage : MonoBehaviour
     {
         if (SecurePlayerPrefs.HasKey(HIGHSCORE))
         {
-            return IntParseFast(SecurePlayerPrefs.GetString(HIGHSCORE, HERESTANDAPERSONALKEY));
+            return IntParseFast(SecurePlayerPrefs.GetString(HIGHSCORE, personalKey));
         }
 
-        SecurePlayerPrefs.SetString(HIGHSCORE, string.Empty + 0, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(HIGHSCORE, string.Empty + 0, personalKey);
         return 0;
     }
 
     public void storeRevivescore(int newScore)
     {
-        SecurePlayerPrefs.SetString(REVIVESCORE, string.Empty + newScore, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(REVIVESCORE, string.Empty + newScore, personalKey);
         PlayerPrefs.Save();
     }
 
@@ -74,10 +74,10 @@ public class DataStorage : MonoBehaviour
     {
         if (SecurePlayerPrefs.HasKey(REVIVESCORE))
         {
-            return IntParseFast(SecurePlayerPrefs.GetString(REVIVESCORE, HERESTANDAPERSONALKEY));
+            return IntParseFast(SecurePlayerPrefs.GetString(REVIVESCORE, personalKey));
         }
 
-        SecurePlayerPrefs.SetString(REVIVESCORE, string.Empty + 0, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(REVIVESCORE, string.Empty + 0, personalKey);
         return 0;
     }
 
@@ -112,11 +112,11 @@ public class DataStorage : MonoBehaviour
     {
         if (SecurePlayerPrefs.HasKey(GPGSAUTOLOGIN))
         {
-            return BoolParse(SecurePlayerPrefs.GetString(GPGSAUTOLOGIN, HERESTANDAPERSONALKEY));
+            return BoolParse(SecurePlayerPrefs.GetString(GPGSAUTOLOGIN, personalKey));
         }
         else
         {
-            SecurePlayerPrefs.SetString(GPGSAUTOLOGIN, string.Empty + 1, HERESTANDAPERSONALKEY);
+            SecurePlayerPrefs.SetString(GPGSAUTOLOGIN, string.Empty + 1, personalKey);
             return true;
         }
     }
@@ -125,7 +125,7 @@ public class DataStorage : MonoBehaviour
     {
         int autologinInt = 0;
         if(autologin) autologinInt = 1;
-        SecurePlayerPrefs.SetString(GPGSAUTOLOGIN, string.Empty + autologinInt, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(GPGSAUTOLOGIN, string.Empty + autologinInt, personalKey);
         PlayerPrefs.Save();
     }
 
@@ -133,11 +133,11 @@ public class DataStorage : MonoBehaviour
     {
         if (SecurePlayerPrefs.HasKey(MUSICENABLE))
         {
-            return BoolParse(SecurePlayerPrefs.GetString(MUSICENABLE, HERESTANDAPERSONALKEY));
+            return BoolParse(SecurePlayerPrefs.GetString(MUSICENABLE, personalKey));
         }
         else
         {
-            SecurePlayerPrefs.SetString(MUSICENABLE, string.Empty + 1, HERESTANDAPERSONALKEY);
+            SecurePlayerPrefs.SetString(MUSICENABLE, string.Empty + 1, personalKey);
             return true;
         }
     }
@@ -146,7 +146,7 @@ public class DataStorage : MonoBehaviour
     {
         int v = 0;
         if (musicEnabled) v = 1;
-        SecurePlayerPrefs.SetString(MUSICENABLE, string.Empty + v, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(MUSICENABLE, string.Empty + v, personalKey);
         PlayerPrefs.Save();
     }
 
@@ -155,11 +155,11 @@ public class DataStorage : MonoBehaviour
     {
         if (SecurePlayerPrefs.HasKey(SOUNDENABLE))
         {
-            return BoolParse(SecurePlayerPrefs.GetString(SOUNDENABLE, HERESTANDAPERSONALKEY));
+            return BoolParse(SecurePlayerPrefs.GetString(SOUNDENABLE, personalKey));
         }
         else
         {
-            SecurePlayerPrefs.SetString(SOUNDENABLE, string.Empty + 1, HERESTANDAPERSONALKEY);
+            SecurePlayerPrefs.SetString(SOUNDENABLE, string.Empty + 1, personalKey);
             return true;
         }
     }
@@ -168,7 +168,7 @@ public class DataStorage : MonoBehaviour
     {
         int v = 0;
         if (soundEnabled) v = 1;
-        SecurePlayerPrefs.SetString(SOUNDENABLE, string.Empty + v, HERESTANDAPERSONALKEY);
+        SecurePlayerPrefs.SetString(SOUNDENABLE, string.Empty + v, personalKey);
         PlayerPrefs.Save();
     }
 
