@@ -120,7 +120,7 @@ public class Player : MonoBehaviour
             playSoundAndDestroyItem("ItemPick",collision.gameObject,0);
             // 16*0.1 means the popup lasts 1.6 s.
             showTextEffectWithoutPosition(multipliertext,"2x",16*0.1f,blueColor);
-            this.mySpriteRenderer.color = convertToFloatColor(16,89,255);
+            this.mySpriteRenderer.color = blueColor;
             this.multiplier = 2;
             CancelInvoke("changeColorBack");
             colorChanged=true;
@@ -128,7 +128,7 @@ public class Player : MonoBehaviour
         if (collision.gameObject.tag == "greenpill"){
             playSoundAndDestroyItem("ItemPick",collision.gameObject,0);
             showTextEffectWithoutPosition(multipliertext,"3x",16*0.1f,greenColor);
-            this.mySpriteRenderer.color = convertToFloatColor(49,233,3);
+            this.mySpriteRenderer.color = greenColor;
             this.multiplier = 3;
             CancelInvoke("changeColorBack");
             colorChanged=true;
@@ -136,7 +136,7 @@ public class Player : MonoBehaviour
         if (collision.gameObject.tag == "redpill"){
             playSoundAndDestroyItem("ItemPick",collision.gameObject,0);
             showTextEffectWithoutPosition(multipliertext,"4x",16*0.1f,redColor);
-            this.mySpriteRenderer.color = convertToFloatColor(232,72,2);
+            this.mySpriteRenderer.color = redColor;
             this.multiplier = 4;
             CancelInvoke("changeColorBack");
             colorChanged=true;
