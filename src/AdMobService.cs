@@ -159,8 +159,7 @@ public class AdMobService : MonoBehaviour
         }
         else
         {
-            var isRBVLoaded = rewardBasedVideo.IsLoaded();
-            return isRBVLoaded;
+            return rewardBasedVideo.IsLoaded();
         }
         return false;
     }

@@ -18,9 +18,7 @@ public class Destroyer : MonoBehaviour
         if (tag == "coin" || tag == "star" || tag == "redpill" || tag == "greenpill" || tag == "bluepill" || tag == "mushroom"
             || tag == "letterG" || tag == "letterR" || tag == "letterA" || tag == "letterV" || tag == "letterI" || tag == "letterT" || tag == "letterY")
         {
-            GameObject otherObj = collision.gameObject;
-
-            Destroy(otherObj);
+            Destroy(collision.gameObject);
             
         }
         
