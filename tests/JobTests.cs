@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test for each job of shared/jobs.md, numbered as there.
+// One test for each thing the game does, played through the start.
 public class JobTests : GameTest
 {
     [Fact]
-    public void J02_StartLoadsTheMenuAndEscapeQuits()
+    public void StartLoadsTheMenuAndEscapeQuits()
     {
         Play("show", "escape", "show");
         Assert.Equal(1, Printed("scene Menu"));
@@ -16,7 +16,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_MenuShowsHighscoreSwitchesSettingsAndStartsTheGame()
+    public void MenuShowsHighscoreSwitchesSettingsAndStartsTheGame()
     {
         Play();
         Assert.Equal("HIGHSCORE: 0", TextOf("HighscoreText").text);
@@ -29,7 +29,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_MusicPlaysARandomTrackThenTheNextAfterItsLength()
+    public void MusicPlaysARandomTrackThenTheNextAfterItsLength()
     {
         Play();
         var first = Enumerable.Range(0, 3).Single(i => Printed("AudioSource plays music" + i) == 1);
@@ -42,7 +42,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_PressFlipsOncePerLanding()
+    public void PressFlipsOncePerLanding()
     {
         Play(Ingame, "press", "press");
         var body = Player.GetComponent<Rigidbody2D>();
@@ -58,14 +58,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_ScoreCountsTheSecondsSurvived()
+    public void ScoreCountsTheSecondsSurvived()
     {
         Play(Ingame, "wait 3");
         Assert.Equal("3", TextOf("ScoreText").text);
     }
 
     [Fact]
-    public void J07_CoinsAddToTheScoreWithAPopup()
+    public void CoinsAddToTheScoreWithAPopup()
     {
         Play(Ingame, "trigger coin");
         Assert.Equal(10, Score);
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_BluePillDoublesCoinsForSixSeconds()
+    public void BluePillDoublesCoinsForSixSeconds()
     {
         Play(Ingame, "trigger bluepill");
         Assert.Equal("2x", Popup("MultiplierText(Clone)").text);
@@ -94,7 +94,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_StarAndMushroom()
+    public void StarAndMushroom()
     {
         Play(Ingame, "trigger star");
         Assert.NotNull(Find("StarSize(Clone)"));
@@ -108,7 +108,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_GravityLettersSpellTheWordAndStartTheCredits()
+    public void GravityLettersSpellTheWordAndStartTheCredits()
     {
         Play(Ingame, "trigger letterG", "trigger letterR", "trigger letterA", "trigger letterV", "trigger letterI",
             "trigger letterT", "trigger letterY");
@@ -127,7 +127,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_DeathSavesABeatenHighscoreAndShowsGameOver()
+    public void DeathSavesABeatenHighscoreAndShowsGameOver()
     {
         Play(Ingame, "wait 1", "collide Enemy");
         Assert.Null(Player);
@@ -146,7 +146,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_RestartBeginsFromZeroAndEscapeGoesToTheMenu()
+    public void RestartBeginsFromZeroAndEscapeGoesToTheMenu()
     {
         Play(Ingame, "wait 2", "escape", "wait 1.3");
         DataStorage.data.storeRevivescore(7);
@@ -159,7 +159,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_RewardedVideoRevivesWithTheScore()
+    public void RewardedVideoRevivesWithTheScore()
     {
         Play(Ingame, "wait 2");
         Assert.NotNull(Find("ReviveButton"));
@@ -175,7 +175,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_InterstitialIsRequestedShownAndRequestedAgain()
+    public void InterstitialIsRequestedShownAndRequestedAgain()
     {
         Play(Ingame, "click AdMobService.ShowInterstial", "wait 1", "click AdMobService.ShowInterstial");
         Assert.Equal(1, Printed("Interstitial ad unexpected_platform shown"));
@@ -184,7 +184,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_HighscoreIsSavedEncryptedForTheNextStart()
+    public void HighscoreIsSavedEncryptedForTheNextStart()
     {
         Play(Ingame, "wait 2", "escape");
         Assert.DoesNotContain(File.ReadAllLines(SaveFile), l => l.Split('\t')[1] == "2");
@@ -194,7 +194,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_ObstaclesMoveLeftUntilTheGameEnds()
+    public void ObstaclesMoveLeftUntilTheGameEnds()
     {
         Play(Ingame, "wait 1.6");
         var obstacle = Engine.Objects.Single(o => o.name.EndsWith("(Clone)")).transform;
@@ -206,7 +206,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_BackgroundsRepeatScrollAndParallax()
+    public void BackgroundsRepeatScrollAndParallax()
     {
         Play("click Uiscript.Replay", "wait 19");
         Assert.InRange(Find("Tile0").transform.position.x, 18f, 18.72f);
@@ -220,7 +220,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_OtherSceneLoads()
+    public void OtherSceneLoads()
     {
         Play("click Uiscript.Replay");
         Assert.Equal("Flappy_1", SceneManager.GetActiveScene().name);
